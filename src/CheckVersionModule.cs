@@ -1,0 +1,156 @@
+using Newtonsoft.Json;
+using NPOI.SS.Formula.Functions;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using System.Net;
+using System.Windows.Forms;
+
+namespace CommManager
+{
+    public class CheckVersionModule : BaseModule
+    {
+        public CheckVersionModule(delegateAppendLog log)
+            : base(log)
+        {
+
+        }
+
+        public override ExecuteResult Execute(ModuleEntity module)
+        {
+            ExecuteResult res = new ExecuteResult();
+            AppendLog("模块【" + module.alias_name_desc + "】", 1);
+            try
+            {
+                res.ReturnCode = ReturnCode.OK;
+                res.ReturnMessage = "执行成功";
+
+                string l_software_product_name = XmlHelper.GetXmlElementValue(module.xe, "software_product_name");
+                l_software_product_name = GetSharedValue(l_software_product_name);
+                string l_software_version_no = XmlHelper.GetXmlElementValue(module.xe, "software_version_no");
+                l_software_version_no = GetSharedValue(l_software_version_no);
+                string l_software_version_read_file = XmlHelper.GetXmlElementValue(module.xe, "software_version_read_file");
+                l_software_version_read_file = GetSharedValue(l_software_version_read_file);
+                string l_cpl = XmlHelper.GetXmlElementValue(module.xe, "compatibility_list_url");
+
+                if (string.IsNullOrEmpty(l_software_product_name))
+                {
+                    AppendLog("软件产品名称为空", 0);
+                    res.ReturnCode = ReturnCode.Fail;
+                    res.ReturnMessage = "软件产品名称为空";
+                }
+                if (string.IsNullOrEmpty(l_software_version_no))
+                {
+                    AppendLog("软件产品版本为空", 0);
+                    res.ReturnCode = ReturnCode.Fail;
+                    res.ReturnMessage = "软件产品版本为空";
+                }
+                WebClient wc = new WebClient();
+                AppendLog("下载兼容文件", 0);
+                string file1 = Path.Combine(Application.StartupPath, "compatibility.xlsx");
+                if (File.Exists(file1))
+                {
+                    File.Delete(file1);
+                }
+                wc.DownloadFile(l_cpl, file1);
+                FileStream stream1 = new FileStream(file1, FileMode.Open, FileAccess.Read);
+                List<CheckVersionExcel> l_compatibility_list = ExcelHelper.ToList<CheckVersionExcel>(ExcelHelper.GetExcelList(stream1, 1));
+                if (l_compatibility_list != null && l_compatibility_list.Count > 0)
+                {
+                    File.Delete(file1);
+                    AppendLog("兼容列表:" + JsonHelper.ToJson(l_compatibility_list), 0);
+                    AppendLog("输入收银软件名称:" + l_software_product_name, 0);
+                    AppendLog("输入收银软件版本:" + l_software_version_no, 0);
+                    AppendLog("输入收银软件:" + l_software_version_read_file, 0);
+                    var l_current = l_compatibility_list.Where(m => l_software_product_name.Equals(m.software_product_name)).ToList();
+                    if (l_current != null && l_current.Count > 0)
+                    {
+                        CheckVersionExcel l_excel=l_current[0];
+                        if (l_current.Count > 1 && !string.IsNullOrEmpty(l_software_version_read_file))
+                        {
+                            var l_current1 = l_current.Where(m => m.software_version_read_file.Equals(l_software_version_read_file)).ToList();
+                            if (l_current1 != null && l_current1.Count > 0)
+                                l_excel = l_current1[0];
+                            else
+                            {
+                                var l_empty1 = l_current.Where(m => string.IsNullOrEmpty(m.software_version_read_file)).ToList();
+                                if (l_empty1 != null && l_empty1.Count > 0)
+                                    l_excel = l_empty1[0];
+                                else
+                                    l_excel = null;
+                            }
+                        }
+                        if (l_excel != null)
+                        {
+                            AppendLog("excel软件信息:" + JsonHelper.ToJson(l_excel), 0);
+                            bool l_is_inside = false;
+                            if (!string.IsNullOrEmpty(l_excel.not_compatibility_version))
+                            {
+                                if (l_excel.not_compatibility_version.Contains(l_software_version_no))
+                                {
+                                    l_is_inside = true;
+                                }
+                            }
+                            if (!l_is_inside)
+                            {
+                                if (!string.IsNullOrEmpty(l_excel.compatibility_version))
+                                {
+                                    int l_int_cv = ConvertHelper.ToInt(StringHelper.OnlyNumber(l_excel.compatibility_version));
+                                    int l_int_sv = ConvertHelper.ToInt(StringHelper.OnlyNumber(l_software_version_no));
+                                    if (l_int_cv >= l_int_sv)
+                                    {
+                                        AppendLog("软件在兼容列表中", 0);
+                                        l_is_inside = true;
+                                    }
+                                }
+                                if (!l_is_inside)
+                                {
+                                    AppendLog("软件不在兼容列表中", 0);
+                                    res.ReturnMessage = "软件不在兼容列表中";
+                                    res.ReturnCode = ReturnCode.Continue;
+                                    return res;
+                                }
+                            }
+                            else
+                            {
+                                AppendLog("软件在不兼容列表中", 0);
+                                res.ReturnMessage = "软件在不兼容列表中";
+                                res.ReturnCode = ReturnCode.Other;
+                                return res;
+                            }
+                        }
+                        else
+                        {
+                            AppendLog("兼容列表未收录此软件read_file判断", 0);
+                            res.ReturnMessage = "兼容列表未收录此软件read_file判断";
+                            res.ReturnCode = ReturnCode.NotInclude;
+                            return res;
+                        }
+                    }
+                    else
+                    {
+                        AppendLog("兼容列表未收录此软件", 0);
+                        res.ReturnMessage = "兼容列表未收录此软件";
+                        res.ReturnCode = ReturnCode.NotInclude;
+                        return res;
+                    }
+                }
+                else
+                {
+                    AppendLog("兼容列表为空", 0);
+                    res.ReturnMessage = "兼容列表为空";
+                    res.ReturnCode = ReturnCode.Fail;
+                    return res;
+                }
+            }
+            catch (Exception ex)
+            {
+                AppendLog("异常:" + ex.Message, 0);
+                res.ReturnMessage = ex.Message;
+                res.ReturnCode = ReturnCode.Fail;
+            }
+            return res;
+        }
+    }
+}

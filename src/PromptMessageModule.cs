@@ -1,0 +1,43 @@
+using System;
+
+namespace CommManager
+{
+    public class PromptMessageModule : BaseModule
+    {
+        public PromptMessageModule(delegateAppendLog log)
+            : base(log)
+        {
+
+        }
+
+        public override ExecuteResult Execute(ModuleEntity module)
+        {
+            ExecuteResult res = new ExecuteResult();
+            AppendLog("模块【" + module.alias_name_desc + "】",1);
+            try
+            {
+                res.ReturnCode = ReturnCode.OK;
+                res.ReturnMessage = "执行成功";
+
+                PromptMessage cp = new PromptMessage(module.xe);
+                if ((bool)cp.ShowDialog())
+                {
+                    res.ReturnMessage = "";
+                    res.ReturnCode = (ReturnCode)ConvertHelper.ToInt(cp.m_result_code);
+                }
+                else
+                {
+                    res.ReturnCode = ReturnCode.Fail;
+                    res.ReturnMessage = "终止操作";
+                }
+            }
+            catch (Exception ex)
+            {
+                AppendLog("异常:" + ex.Message,0);
+                res.ReturnMessage = ex.Message;
+                res.ReturnCode = ReturnCode.Fail;
+            }
+            return res;
+        }
+    }
+}
