@@ -152,5 +152,10 @@ namespace CommManager
             }
             return res;
         }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -13,6 +13,7 @@ namespace CommManager
         }
         public int common_index { get; set; }
         public string common_title { get; set; }
+        public string software_version { get; set; }
         public int common_path_type { get; set; }
 
         public string comm_id { get; set; }

@@ -67,5 +67,10 @@ namespace CommManager
             }
             return result;
         }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -211,5 +211,10 @@ namespace CommManager
 
             return result;
         }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

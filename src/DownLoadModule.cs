@@ -129,5 +129,10 @@ namespace CommManager
             }
             return result;
         }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -95,5 +95,10 @@ namespace CommManager
             }
             return result;
         }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

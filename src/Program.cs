@@ -13,8 +13,16 @@ namespace CommManager
 {
     public class App : Application
     {
+        [STAThread]
+        public static void Main()
+        {
+            new App();
+        }
+
         public App()
         {
+            // 按钮样式(btn_white)与复选框样式(chkstyle),提示窗体通过 FindResource 查找
+            this.Resources.MergedDictionaries.Add(new ResourceDictionary() { Source = new Uri("/CommManager;component/Styles.xaml", UriKind.Relative) });
             WindowsIdentity current = WindowsIdentity.GetCurrent();
             WindowsPrincipal windowsPrincipal = new WindowsPrincipal(current);
             if (windowsPrincipal.IsInRole(WindowsBuiltInRole.Administrator))

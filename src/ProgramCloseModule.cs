@@ -104,10 +104,9 @@ namespace CommManager
                     {
                         if (process_del.ToLower().Equals("true"))
                         {
-                            // A missing name attribute makes Value throw, which the outer catch
-                            // turns into Fail; an empty name falls back to the exe file name
+                            // A missing or empty name attribute falls back to the exe file name
                             // without its extension.
-                            string tempName = module.xe.Element("program_hotkeys_del").Attribute("name").Value;
+                            string tempName = (string)module.xe.Element("program_hotkeys_del").Attribute("name");
                             if (string.IsNullOrEmpty(tempName)) tempName = process_file.Substring(0, process_file.LastIndexOf("."));
                             else
                             {
@@ -136,6 +135,11 @@ namespace CommManager
                 result.ReturnCode = ReturnCode.Fail;
             }
             return result;
+        }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
         }
     }
 }

@@ -1,7 +1,16 @@
+/*
+ * Runs a message step: logs the module's alias, shows a modal PromptMessage for it and turns the
+ * dialog's outcome into an ExecuteResult. A confirmed dialog yields the code held in
+ * m_result_code; closing it any other way yields Fail with "终止操作". Exceptions are logged at level
+ * 0 and returned as Fail rather than thrown.
+ */
 using System;
 
 namespace CommManager
 {
+    /// <summary>
+    /// 模块执行器 -- 提示消息
+    /// </summary>
     public class PromptMessageModule : BaseModule
     {
         public PromptMessageModule(delegateAppendLog log)
@@ -38,6 +47,11 @@ namespace CommManager
                 res.ReturnCode = ReturnCode.Fail;
             }
             return res;
+        }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
         }
     }
 }

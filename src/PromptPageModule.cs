@@ -1,7 +1,16 @@
+/*
+ * Runs a page step the same way as the message step, but hides the home page while the modal
+ * PromptPage is open and shows it again afterwards. A confirmed page yields the code from
+ * m_result_code, any other close yields Fail with "终止操作", and exceptions are logged and returned
+ * as Fail.
+ */
 using System;
 
 namespace CommManager
 {
+    /// <summary>
+    /// 模块执行器 -- 提示页面
+    /// </summary>
     public class PromptPageModule : BaseModule
     {
 
@@ -40,6 +49,11 @@ namespace CommManager
                 res.ReturnCode = ReturnCode.Fail;
             }
             return res;
+        }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
         }
     }
 }

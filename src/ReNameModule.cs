@@ -107,5 +107,10 @@ namespace CommManager
             }
             return res;
         }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -72,6 +72,18 @@ namespace CommManager
             }
         }
 
+        /// <summary>
+        /// 只保留字符串中的数字,如 "V1.2.3" 返回 "123"
+        /// </summary>
+        /// <param name="str"></param>
+        /// <returns></returns>
+        public static string OnlyNumber(string str)
+        {
+            if (string.IsNullOrEmpty(str))
+                return "";
+            return Regex.Replace(str, @"[^0-9]", "");
+        }
+
         public static string DelLastChar(string str, string strchar)
         {
             // Keeps the text before the last strchar, so "a,b,c" with "," gives "a,b". If strchar

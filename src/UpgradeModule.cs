@@ -136,5 +136,10 @@ namespace CommManager
             public string filename;
             public bool download_ok = false;
         }
+
+        public override ExecuteResult Restore(ModuleEntity module)
+        {
+            throw new NotSupportedException();
+        }
     }
 }
