@@ -38,7 +38,8 @@ namespace CommManager
                 {
                     Directory.CreateDirectory(saveDirPath);
                 }
-                string[] files = Directory.GetFiles(sourceDirPath);
+                // A file source is copied into the save folder like each file of a folder source.
+                string[] files = File.Exists(sourceDirPath) ? new string[] { sourceDirPath } : Directory.GetFiles(sourceDirPath);
 
                 foreach (string file in files)
                 {
@@ -100,7 +101,7 @@ namespace CommManager
                         WriteFileHelper.WriteErrorLog("CopyFile:" + ex.Message);
                     }
                 }
-                string[] directories = Directory.GetDirectories(sourceDirPath);
+                string[] directories = File.Exists(sourceDirPath) ? new string[0] : Directory.GetDirectories(sourceDirPath);
 
                 foreach (string directory in directories)
                 {

@@ -110,7 +110,9 @@ namespace CommManager
             tb_new_name4.IsReadOnly = true;
 
             string[] arr_oldname = m_old_name.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            string[] arr_newname = m_new_name.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] arr_newname = (m_new_name ?? "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            // Rows with no new name given start empty.
+            if (arr_newname.Length < arr_oldname.Length) Array.Resize(ref arr_newname, arr_oldname.Length);
             // Only indexes 0 to 3 are handled, so any old names past the fourth are not shown.
             for (int i = 0; i < arr_oldname.Length; i++)
             {

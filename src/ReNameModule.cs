@@ -61,6 +61,7 @@ namespace CommManager
                     {
                         res.ReturnCode = ReturnCode.Fail;
                         res.ReturnMessage = "取消重命名";
+                        return res;
                     }
                     else
                         l_change_name = l_rf.m_new_name;
