@@ -36,6 +36,8 @@ namespace CommManager
         public HomePage()
         {
             InitializeComponent();
+            // The "×" button ends the program like 取消.
+            btnExit.Click += bt_cancel_Click;
             // The embedded resource takes precedence; the XML file is only read when the resource
             // is null or empty. Parsing happens in the constructor, so the step list is ready
             // before Window_Loaded.

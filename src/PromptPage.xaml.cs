@@ -95,7 +95,10 @@ namespace CommManager
             }
 
 
-            IEnumerable<XElement> node_buttons = module.xe.Element("prompt_buttons").Elements("prompt_button");
+            // A missing prompt_buttons element skips the button row; an empty one still adds an
+            // empty grid.
+            XElement node_buttons_parent = module.xe.Element("prompt_buttons");
+            IEnumerable<XElement> node_buttons = node_buttons_parent == null ? null : node_buttons_parent.Elements("prompt_button");
             if (node_buttons != null)
             {
                 int pos_index = 0;
@@ -159,6 +162,8 @@ namespace CommManager
                 Grid stackpanel = (Grid)child;
                 if (stackpanel.Tag.Equals("checkbox"))
                 {
+                    // A prompt_checkbox without btn_text or result_code leaves its grid empty.
+                    if (stackpanel.Children.Count == 0) continue;
                     CheckBox check = (CheckBox)stackpanel.Children[0];
                     if (check.IsChecked == true)
                     {
