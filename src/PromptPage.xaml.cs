@@ -95,10 +95,9 @@ namespace CommManager
             }
 
 
-            // A missing prompt_buttons element skips the button row; an empty one still adds an
-            // empty grid.
-            XElement node_buttons_parent = module.xe.Element("prompt_buttons");
-            IEnumerable<XElement> node_buttons = node_buttons_parent == null ? null : node_buttons_parent.Elements("prompt_button");
+            // A missing prompt_buttons element skips the button row, the last part of the page.
+            if (module.xe.Element("prompt_buttons") == null) return;
+            IEnumerable<XElement> node_buttons = module.xe.Element("prompt_buttons").Elements("prompt_button");
             if (node_buttons != null)
             {
                 int pos_index = 0;
