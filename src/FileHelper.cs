@@ -58,7 +58,7 @@ namespace CommManager
                             }
 
                             string exe = Path.GetExtension(file);
-                            if (_not_copy_files.Contains("*" + exe))
+                            if (!string.IsNullOrEmpty(exe) && _not_copy_files.Contains("*" + exe))
                             {
                                 continue;
                             }
@@ -81,7 +81,7 @@ namespace CommManager
                             }
 
                             string exe = Path.GetExtension(file);
-                            if (_copy_files.Contains("*" + exe))
+                            if (!string.IsNullOrEmpty(exe) && _copy_files.Contains("*" + exe))
                                 File.Copy(file, pFilePath, true);
                             string name = Path.GetFileName(file);
 
@@ -89,9 +89,9 @@ namespace CommManager
                                 File.Copy(file, pFilePath, true);
                         }
 
-                        // With all four lists empty, every file is copied and overwritten, giving
-                        // a plain full copy.
-                        if (string.IsNullOrEmpty(_not_copy_files) && string.IsNullOrEmpty(_copy_files) && string.IsNullOrEmpty(_not_copy_folders) && string.IsNullOrEmpty(_copy_folders))
+                        // With no include list, every file the exclude list leaves is copied and
+                        // overwritten; with no lists at all this is a plain full copy.
+                        if (string.IsNullOrEmpty(_copy_files) && string.IsNullOrEmpty(_copy_folders))
                             File.Copy(file, pFilePath, true);
                     }
                     catch (Exception ex)
@@ -110,6 +110,7 @@ namespace CommManager
                         // GetFileNameWithoutExtension on a folder path drops everything after the
                         // last dot, so a folder named "lib.v2" is tested as "lib".
                         string name = Path.GetFileNameWithoutExtension(directory);
+                        if (name == "") name = Path.GetFileName(directory); // ".git" keeps its whole name
                         if (_not_copy_folders.Contains(name))
                         {
                             continue;
@@ -119,13 +120,14 @@ namespace CommManager
                     if (!string.IsNullOrEmpty(_copy_folders))
                     {
                         string name = Path.GetFileNameWithoutExtension(directory);
+                        if (name == "") name = Path.GetFileName(directory); // ".git" keeps its whole name
                         // Subfolders are entered only when their name is in the include list or
-                        // all lists are empty. The target subfolder keeps the full name.
+                        // no include list is set. The target subfolder keeps the full name.
                         if (_copy_folders.Contains(name))
                             CopyDirectory(directory, saveDirPath + "\\" + Path.GetFileName(directory), _copy_folders, _copy_files, _not_copy_folders, _not_copy_files);
                     }
 
-                    if (string.IsNullOrEmpty(_not_copy_files) && string.IsNullOrEmpty(_copy_files) && string.IsNullOrEmpty(_not_copy_folders) && string.IsNullOrEmpty(_copy_folders))
+                    if (string.IsNullOrEmpty(_copy_files) && string.IsNullOrEmpty(_copy_folders))
                         CopyDirectory(directory, saveDirPath + "\\" + Path.GetFileName(directory), _copy_folders, _copy_files, _not_copy_folders, _not_copy_files);
                 }
             }
@@ -190,7 +192,7 @@ namespace CommManager
                             if (!string.IsNullOrEmpty(_not_del_files))
                             {
                                 string exe = Path.GetExtension(td);
-                                if (_not_del_files.Contains("*" + exe))
+                                if (!string.IsNullOrEmpty(exe) && _not_del_files.Contains("*" + exe))
                                 {
                                     continue;
                                 }
@@ -216,6 +218,7 @@ namespace CommManager
                             // A folder named in the keep list is skipped whole, so nothing inside
                             // it is deleted.
                             string name = Path.GetFileNameWithoutExtension(td);
+                            if (name == "") name = Path.GetFileName(td); // ".git" keeps its whole name
                             if (_not_del_folders.Contains(name))
                             {
                                 continue;

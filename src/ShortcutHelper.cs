@@ -78,9 +78,8 @@ namespace CommManager
                 FileInfo allUserDesktop = new FileInfo(shortcutName + "\\" + name + ".lnk");
                 string userdeskPath = Path.Combine(userdesk, name + ".lnk");
                 FileInfo currentDesktop = new FileInfo(userdeskPath);
-                // WorkingDirectory is set to the process's current directory at call time, not the
-                // program's folder. IconLocation points at the program so that its own icon shows,
-                // and WindowStyle 1 is the normal window.
+                // WorkingDirectory is the program's own folder. IconLocation points at the program
+                // so that its own icon shows, and WindowStyle 1 is the normal window.
                 if (!currentDesktop.Exists)
                 {
                     //实例化一个WshShell对象
@@ -90,7 +89,7 @@ namespace CommManager
                     //设置快捷方式的目标所在的位置(源程序完整路径)
                     shortcut.TargetPath = program_path;
                     //应用程序的工作目录,当用户没有指定一个具体的目录时，快捷方式的目标应用程序将使用该属性所指定的目录来装载或保存文件
-                    shortcut.WorkingDirectory = System.Environment.CurrentDirectory;
+                    shortcut.WorkingDirectory = Path.GetDirectoryName(program_path);
                     //窗口样式
                     shortcut.WindowStyle = 1;
                     //快捷方式的描述
@@ -120,13 +119,20 @@ namespace CommManager
 
                 string userdesk = Environment.GetFolderPath(Environment.SpecialFolder.Desktop); //取当前用户的桌面
 
-                // The all-users copy is tried first. If deleting it throws, the catch ends the
-                // call before the current user's copy is tried.
+                // The all-users copy is tried first. If deleting it throws, for a user without
+                // the rights, that is logged and the current user's copy is still tried.
                 string path = Path.Combine(shortcutName, name + ".lnk");
 
                 if (File.Exists(path))
                 {
-                    File.Delete(path);
+                    try
+                    {
+                        File.Delete(path);
+                    }
+                    catch (Exception ex)
+                    {
+                        WriteFileHelper.WriteErrorLog("DeleteShortcut:" + ex.Message);
+                    }
                 }
 
                 path = Path.Combine(userdesk, name + ".lnk");

@@ -25,7 +25,10 @@ namespace CommManager
                 if (!string.IsNullOrEmpty(s1))
                 {
                     // For "a[b]c" with "[" and "]", start = 1 + 1 = 2 and end = 3, giving "b". If
-                    // s3 is missing, end is -1, Substring throws and "" comes back.
+                    // s2 is missing, "" comes back; if s3 is, end is -1, Substring throws and ""
+                    // comes back too.
+                    if (s1.IndexOf(s2, 0) < 0)
+                        return "";
                     int start = s1.IndexOf(s2, 0) + s2.Length;
                     int end = s1.IndexOf(s3, start);
                     return s1.Substring(start, end - start);

@@ -75,6 +75,21 @@ namespace CommManager.Tests
         }
 
         [Fact]
+        public void CopyDirectory_NotCopyListsAlone_CopyAllButTheNamed()
+        {
+            MakeTree();
+            Make("src/README");
+
+            FileHelper.CopyDirectory(Src(), Dst(), null, null, "obj", "*.dll");
+
+            Assert.True(File.Exists(Dst("a.txt")));
+            Assert.True(File.Exists(Dst("README")));
+            Assert.False(File.Exists(Dst("b.dll")));
+            Assert.True(File.Exists(Dst("bin/deep/e.txt")));
+            Assert.False(Directory.Exists(Dst("obj")));
+        }
+
+        [Fact]
         public void CopyDirectory_FileSource_IsCopiedIntoTheSaveFolder()
         {
             string file = Make("src/CommManager.xml", "<x/>");

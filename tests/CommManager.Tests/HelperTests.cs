@@ -15,10 +15,11 @@ namespace CommManager.Tests
     public class HelperTests
     {
         [Fact]
-        public void SearchStr_GivesTheMacroName_OrEmptyWithoutTheEndSign()
+        public void SearchStr_GivesTheMacroName_OrEmptyWithoutBothSigns()
         {
             Assert.Equal("work_path", StringHelper.SearchStr("{work_path}\\Backup", "{", "}"));
             Assert.Equal("", StringHelper.SearchStr("{work_path\\Backup", "{", "}"));
+            Assert.Equal("", StringHelper.SearchStr("work_path}\\Backup", "{", "}"));
         }
 
         [Fact]
