@@ -96,8 +96,8 @@ namespace CommManager
                     else
                     {
                         // Any name other than root or parent is read from the shared store, and a
-                        // stored null becomes an empty string.
-                        string value = m_get_shared[shared_param] != null ? m_get_shared[shared_param].ToString() : "";
+                        // name never stored, or a stored null, becomes an empty string.
+                        string value = m_get_shared.ContainsKey(shared_param) && m_get_shared[shared_param] != null ? m_get_shared[shared_param].ToString() : "";
                         return _value.Replace(m_shared.shared_start_sign + shared_param + m_shared.shared_end_sign, value);
                     }
                 }

@@ -39,12 +39,14 @@ namespace CommManager
                     AppendLog("软件产品名称为空", 0);
                     res.ReturnCode = ReturnCode.Fail;
                     res.ReturnMessage = "软件产品名称为空";
+                    return res;
                 }
                 if (string.IsNullOrEmpty(l_software_version_no))
                 {
                     AppendLog("软件产品版本为空", 0);
                     res.ReturnCode = ReturnCode.Fail;
                     res.ReturnMessage = "软件产品版本为空";
+                    return res;
                 }
                 WebClient wc = new WebClient();
                 AppendLog("下载兼容文件", 0);
@@ -87,7 +89,7 @@ namespace CommManager
                             bool l_is_inside = false;
                             if (!string.IsNullOrEmpty(l_excel.not_compatibility_version))
                             {
-                                if (l_excel.not_compatibility_version.Contains(l_software_version_no))
+                                if (l_excel.not_compatibility_version.Split(',').Select(m => m.Trim()).Contains(l_software_version_no))
                                 {
                                     l_is_inside = true;
                                 }
@@ -96,9 +98,11 @@ namespace CommManager
                             {
                                 if (!string.IsNullOrEmpty(l_excel.compatibility_version))
                                 {
-                                    int l_int_cv = ConvertHelper.ToInt(StringHelper.OnlyNumber(l_excel.compatibility_version));
-                                    int l_int_sv = ConvertHelper.ToInt(StringHelper.OnlyNumber(l_software_version_no));
-                                    if (l_int_cv >= l_int_sv)
+                                    // Compared part by part, so 1.10 is above 1.9 and 1.2 equals 1.2.0.
+                                    int[] l_int_cv = l_excel.compatibility_version.Split('.').Select(m => ConvertHelper.ToInt(StringHelper.OnlyNumber(m))).ToArray();
+                                    int[] l_int_sv = l_software_version_no.Split('.').Select(m => ConvertHelper.ToInt(StringHelper.OnlyNumber(m))).ToArray();
+                                    int l_int_diff = l_int_cv.Zip(l_int_sv, (c, s) => c.CompareTo(s)).FirstOrDefault(m => m != 0);
+                                    if (l_int_diff > 0 || l_int_diff == 0 && l_int_sv.Skip(l_int_cv.Length).All(m => m == 0))
                                     {
                                         AppendLog("软件在兼容列表中", 0);
                                         l_is_inside = true;

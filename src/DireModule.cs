@@ -153,6 +153,7 @@ namespace CommManager
                 foreach (Process myProcess in myProcesses)
                 {
                     str = myProcess.MainModule.FileName.ToString();//返回此进程的完整路径。
+                    myProcess.Dispose();
                 }
             }
             catch (Exception ex)

@@ -45,7 +45,7 @@ namespace CommManager
                     win.m_title = module.alias_name_desc;
                     win.m_download_url = download_url;
                     // For a folder target, the folder is created and the last segment of the URL
-                    // becomes the file name; a result with no dot gets .zip, so a URL ending in
+                    // becomes the file name; a file name with no dot gets .zip, so a URL ending in
                     // /setup stored under D:\work becomes D:\work\setup.zip.
                     if (!FileHelper.IsFile(store_path))
                     {
@@ -55,7 +55,7 @@ namespace CommManager
                         }
                         store_path = Path.Combine(store_path, Path.GetFileName(download_url));
 
-                        if (!(store_path.LastIndexOf(".") > 0))
+                        if (!(Path.GetFileName(store_path).LastIndexOf(".") > 0))
                         {
                             store_path += ".zip";              
                         }

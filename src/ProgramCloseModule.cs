@@ -62,7 +62,7 @@ namespace CommManager
 
                     string process_file = Path.GetFileName(process_path);
 
-                    if (hidden_program.Equals("true"))
+                    if (hidden_program.ToLower().Equals("true"))
                     {
                         AppendLog("关闭" + process_file + "程序", 0);
                         // This branch ends every process with that image name, together with its
@@ -83,9 +83,11 @@ namespace CommManager
                                 // by the empty catch.
                                 if (process[k].MainModule.ModuleName.Equals(AppDomain.CurrentDomain.FriendlyName)) continue;
 
-                                // Matching is a substring test on the full file name, so any
-                                // process started from the program's folder or below it is ended.
-                                if (process[k].MainModule.FileName.Contains(process_dir))
+                                // Matching is a substring test on the full file name with the folder's
+                                // trailing separator, so any process started from the program's
+                                // folder or below it is ended, but none from a sibling folder whose
+                                // name merely begins the same way.
+                                if (process[k].MainModule.FileName.Contains(process_dir.TrimEnd('\\') + "\\"))
                                 {
                                     process[k].Kill();
                                 }
@@ -98,6 +100,7 @@ namespace CommManager
                                 }
                             }
                             catch(Exception) { }
+                            finally { process[k].Dispose(); }
                         }
                     }
                     if (!string.IsNullOrEmpty(process_del))

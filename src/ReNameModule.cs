@@ -70,7 +70,8 @@ namespace CommManager
                 {
                     var l_files = l_rename_file_name.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     var l_names = l_change_name.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                    for (int i_file = 0; i_file < l_files.Length; i_file++)
+                    // Files past the last new name keep their names.
+                    for (int i_file = 0; i_file < l_files.Length && i_file < l_names.Length; i_file++)
                     {
                         Microsoft.VisualBasic.Devices.Computer l_computer = new Microsoft.VisualBasic.Devices.Computer();
                         string l_src_path = Path.Combine(l_rename_path, l_files[i_file]);

@@ -32,6 +32,7 @@ namespace CommManager
                 WebClient wc = new WebClient();
                 AppendLog("下载升级说明", 0);
                 string strxml = wc.DownloadString(l_software_check_url);
+                wc.Dispose();
                 CUpdInfo l_update_content = SerializationHelper.Deserialize<CUpdInfo>(strxml, 0);
                 AppendLog("说明文件内容:" + JsonHelper.ToJson(l_update_content), 0);
                 int l_int_server_version = ConvertHelper.ToInt(StringHelper.OnlyNumber(l_update_content.versionCode));
@@ -39,6 +40,9 @@ namespace CommManager
                 if (l_int_server_version > l_int_local_version)
                 {
                     {
+                        // An archive left by an earlier run must not pass for this download.
+                        if (File.Exists(Application.StartupPath + "\\_update.zip"))
+                            File.Delete(Application.StartupPath + "\\_update.zip");
                         http_file2(l_update_content.downloadUrl, Application.StartupPath + "\\_update.zip");
                         if (!File.Exists(Application.StartupPath + "\\_update.zip"))
                         {
@@ -53,6 +57,7 @@ namespace CommManager
                             Stream mystream = tassembly.GetManifestResourceStream("CommManager.7z.exe");
                             byte[] mybyte = new byte[mystream.Length];
                             mystream.Read(mybyte, 0, mybyte.Length);
+                            mystream.Dispose();
                             File.WriteAllBytes("7z.exe", mybyte);
                         }
                         AppendLog("解压升级工具", 0);
@@ -60,6 +65,7 @@ namespace CommManager
                         Stream stream = assembly.GetManifestResourceStream("CommManager.cm.update.exe");
                         byte[] mbyte = new byte[stream.Length];
                         stream.Read(mbyte, 0, mbyte.Length);
+                        stream.Dispose();
                         File.WriteAllBytes("cm.update.exe", mbyte);
                         Thread.Sleep(100);
                         AppendLog("启动升级程序", 0);
@@ -115,6 +121,7 @@ namespace CommManager
             {
                 AppendLog("http_file2发生未知错误"+ex?.ToString(),0);
             }
+            ((WebClient)sender).Dispose();
             t.download_ok = true;
         }
         public class CUpdInfo
