@@ -213,8 +213,9 @@ namespace CommManager
                             l_module.xe = module_xe;
                         }
                     }
-                    // l_module stays null when the module element is missing or its name is empty.
-                    model.module = l_module;
+                    // A missing module element or an empty name gives a module with no name: its row
+                    // shows, and since no module class takes it, the run stops there with a log entry.
+                    model.module = l_module ?? new ModuleEntity() { module_name = "" };
                     #endregion
                     model.shared = l_shared;                   
                     l_commList.Add(model);

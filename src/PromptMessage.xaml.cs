@@ -29,7 +29,8 @@ namespace CommManager
             tbText.Text = prompt_content;
 
             spList.Children.Clear();
-            IEnumerable<XElement> node_buttons = module.Element("prompt_buttons").Elements("prompt_button");
+            // A missing prompt_buttons element skips the button row.
+            IEnumerable<XElement> node_buttons = module.Element("prompt_buttons")?.Elements("prompt_button");
             if (node_buttons != null)
             {
                 int pos_index = 0;
