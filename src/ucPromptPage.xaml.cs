@@ -92,8 +92,7 @@ namespace CommManager
 
             // A missing prompt_buttons element skips the button row; an empty one still adds an
             // empty grid.
-            XElement node_buttons_parent = _commEntity.module.xe.Element("prompt_buttons");
-            IEnumerable<XElement> node_buttons = node_buttons_parent == null ? null : node_buttons_parent.Elements("prompt_button");
+            IEnumerable<XElement> node_buttons = _commEntity.module.xe.Element("prompt_buttons")?.Elements("prompt_button");
             if (node_buttons != null)
             {
                 int pos_index = 0;
