@@ -50,17 +50,17 @@ namespace CommManager
                 }
                 WebClient wc = new WebClient();
                 AppendLog("下载兼容文件", 0);
-                string file1 = Path.Combine(Application.StartupPath, "compatibility.xlsx");
-                if (File.Exists(file1))
+                string l_compatibility_file = Path.Combine(Application.StartupPath, "compatibility.xlsx");
+                if (File.Exists(l_compatibility_file))
                 {
-                    File.Delete(file1);
+                    File.Delete(l_compatibility_file);
                 }
-                wc.DownloadFile(l_cpl, file1);
-                FileStream stream1 = new FileStream(file1, FileMode.Open, FileAccess.Read);
-                List<CheckVersionExcel> l_compatibility_list = ExcelHelper.ToList<CheckVersionExcel>(ExcelHelper.GetExcelList(stream1, 1));
+                wc.DownloadFile(l_cpl, l_compatibility_file);
+                FileStream l_compatibility_stream = new FileStream(l_compatibility_file, FileMode.Open, FileAccess.Read);
+                List<CheckVersionExcel> l_compatibility_list = ExcelHelper.ToList<CheckVersionExcel>(ExcelHelper.GetExcelList(l_compatibility_stream, 1));
                 if (l_compatibility_list != null && l_compatibility_list.Count > 0)
                 {
-                    File.Delete(file1);
+                    File.Delete(l_compatibility_file);
                     AppendLog("兼容列表:" + JsonHelper.ToJson(l_compatibility_list), 0);
                     AppendLog("输入收银软件名称:" + l_software_product_name, 0);
                     AppendLog("输入收银软件版本:" + l_software_version_no, 0);
@@ -71,14 +71,14 @@ namespace CommManager
                         CheckVersionExcel l_excel=l_current[0];
                         if (l_current.Count > 1 && !string.IsNullOrEmpty(l_software_version_read_file))
                         {
-                            var l_current1 = l_current.Where(m => m.software_version_read_file.Equals(l_software_version_read_file)).ToList();
-                            if (l_current1 != null && l_current1.Count > 0)
-                                l_excel = l_current1[0];
+                            var l_current_read_file = l_current.Where(m => m.software_version_read_file.Equals(l_software_version_read_file)).ToList();
+                            if (l_current_read_file != null && l_current_read_file.Count > 0)
+                                l_excel = l_current_read_file[0];
                             else
                             {
-                                var l_empty1 = l_current.Where(m => string.IsNullOrEmpty(m.software_version_read_file)).ToList();
-                                if (l_empty1 != null && l_empty1.Count > 0)
-                                    l_excel = l_empty1[0];
+                                var l_current_no_read_file = l_current.Where(m => string.IsNullOrEmpty(m.software_version_read_file)).ToList();
+                                if (l_current_no_read_file != null && l_current_no_read_file.Count > 0)
+                                    l_excel = l_current_no_read_file[0];
                                 else
                                     l_excel = null;
                             }

@@ -559,9 +559,9 @@ namespace CommManager
                     if (baseModule != null)
                     {
                         // 等待页面启动
-                        int ipecification = ConvertHelper.ToInt(_commEntity.wait_time);
+                        int l_wait_time = ConvertHelper.ToInt(_commEntity.wait_time);
                         // With the default wait_time this pauses 300 ms before the module starts.
-                        System.Threading.Thread.Sleep(ipecification);
+                        System.Threading.Thread.Sleep(l_wait_time);
                         // These are assigned before Execute so that GetSharedValue and modules
                         // that show prompts can use the window, macro markers, path type and
                         // version.

@@ -43,7 +43,7 @@ namespace CommManager
                     // All buttons share one grid cell and are spaced only by their left margin.
                     // Indexes 0, 1 and 2 give 0, 110 and 220, which leaves a 10-unit gap between
                     // the 100-wide buttons, so three buttons make the centered grid 320 wide.
-                    int light_left = 110 * pos_index;
+                    int margin_left = 110 * pos_index;
                     string button_text = XmlHelper.GetXmlAttrib(node_button, "btn_text");
                     string button_result_code = XmlHelper.GetXmlAttrib(node_button, "result_code");
                     string button_style = XmlHelper.GetXmlAttrib(node_button, "btn_style");
@@ -56,7 +56,7 @@ namespace CommManager
 
                     Button button = new Button()
                     {
-                        Margin = new Thickness(light_left, 0, 0, 0),
+                        Margin = new Thickness(margin_left, 0, 0, 0),
                         HorizontalAlignment = HorizontalAlignment.Left,
                         VerticalAlignment = System.Windows.VerticalAlignment.Top,
                         Width = 100,

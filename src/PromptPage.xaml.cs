@@ -110,7 +110,7 @@ namespace CommManager
                     // Buttons are placed by left margin within one grid cell. The first three
                     // shown buttons sit at 20, 140 and 260, each 100 wide with a 20-unit gap, so
                     // three buttons make the centered grid 360 wide.
-                    int light_left = 20 + 120 * pos_index;
+                    int margin_left = 20 + 120 * pos_index;
                     string button_text = XmlHelper.GetXmlAttrib(node_button, "btn_text");
                     string button_result_code = XmlHelper.GetXmlAttrib(node_button, "result_code");
                     string button_style = XmlHelper.GetXmlAttrib(node_button, "btn_style");
@@ -128,7 +128,7 @@ namespace CommManager
 
                         Button button = new Button()
                         {
-                            Margin = new Thickness(light_left, 20, 0, 0),
+                            Margin = new Thickness(margin_left, 20, 0, 0),
                             HorizontalAlignment = HorizontalAlignment.Left,
                             VerticalAlignment = System.Windows.VerticalAlignment.Top,
                             Width = 100,

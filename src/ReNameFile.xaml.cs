@@ -41,7 +41,7 @@ namespace CommManager
             string[] arr_oldname = m_old_name.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             string new_name1 = tb_new_name1.Text;
-            string rrc = string.Empty;
+            string new_names = string.Empty;
 
             if (arr_oldname.Length >= 1 && string.IsNullOrEmpty(new_name1))
             {
@@ -50,7 +50,7 @@ namespace CommManager
             }
             // Four slots are always written. For example, old names "a.txt,b.txt" with new names
             // "x" and "y" give "x,y,,".
-            rrc += new_name1 + ",";
+            new_names += new_name1 + ",";
 
             string new_name2 = tb_new_name2.Text;
             if (arr_oldname.Length >= 2 && string.IsNullOrEmpty(new_name2))
@@ -58,7 +58,7 @@ namespace CommManager
                 MessageBox.Show("请输入新名称2", "提示");
                 return;
             }
-            rrc += new_name2 + ",";
+            new_names += new_name2 + ",";
 
             string new_name3 = tb_new_name3.Text;
             if (arr_oldname.Length >= 3 && string.IsNullOrEmpty(new_name3))
@@ -66,7 +66,7 @@ namespace CommManager
                 MessageBox.Show("请输入新名称3", "提示");
                 return;
             }
-            rrc += new_name3 + ",";
+            new_names += new_name3 + ",";
 
             string new_name4 = tb_new_name4.Text;
             if (arr_oldname.Length >= 4 && string.IsNullOrEmpty(new_name4))
@@ -74,9 +74,9 @@ namespace CommManager
                 MessageBox.Show("请输入新名称4", "提示");
                 return;
             }
-            rrc += new_name4;
+            new_names += new_name4;
 
-            m_new_name = rrc;
+            m_new_name = new_names;
             this.DialogResult = true;
             this.Close();
         }

@@ -34,13 +34,13 @@ namespace CommManager
                     res.ReturnCode = ReturnCode.Fail;
                     return res;
                 }
-                string[] l_ar1 = l_rename_file_name.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                if (l_ar1.Length > 0)
+                string[] l_rename_files = l_rename_file_name.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                if (l_rename_files.Length > 0)
                 {
-                    string l_path1 = Path.Combine(l_rename_path, l_ar1[0]);
-                    if (!File.Exists(l_path1))
+                    string l_first_path = Path.Combine(l_rename_path, l_rename_files[0]);
+                    if (!File.Exists(l_first_path))
                     {
-                        res.ReturnMessage = "重命名文件不存在:" + l_path1;
+                        res.ReturnMessage = "重命名文件不存在:" + l_first_path;
                         res.ReturnCode = ReturnCode.Fail;
                         return res;
                     }

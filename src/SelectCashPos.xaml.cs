@@ -129,12 +129,12 @@ namespace CommManager
                 m_path = l_open.FileName.ToString();
                 if (m_path.ToLower().Contains("windows\\installer"))
                 {
-                    MessageBoxResult obj = System.Windows.MessageBox.Show("非法路径,请重新选择", "提示", MessageBoxButton.YesNo, MessageBoxImage.Information);
-                    if (obj == MessageBoxResult.Yes)
+                    MessageBoxResult l_result = System.Windows.MessageBox.Show("非法路径,请重新选择", "提示", MessageBoxButton.YesNo, MessageBoxImage.Information);
+                    if (l_result == MessageBoxResult.Yes)
                     {
                         this.bt_select_Click(null, null);
                     }
-                    else if (obj == MessageBoxResult.No)
+                    else if (l_result == MessageBoxResult.No)
                     {
                         m_path = "";
                     }

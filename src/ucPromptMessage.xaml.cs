@@ -45,7 +45,7 @@ namespace CommManager
                 {
                     // Buttons are placed by left margin in one grid cell. Indexes 0, 1 and 2 sit
                     // at 0, 110 and 220, which keeps a 10-unit gap between the 100-wide buttons.
-                    int light_left = 110 * pos_index;
+                    int margin_left = 110 * pos_index;
                     string button_text = XmlHelper.GetXmlAttrib(node_button, "btn_text");
                     string l_comm_id = XmlHelper.GetXmlAttrib(node_button, "btn_comm_id");
                     string button_style = XmlHelper.GetXmlAttrib(node_button, "btn_style");
@@ -56,7 +56,7 @@ namespace CommManager
 
                     Button button = new Button()
                     {
-                        Margin = new Thickness(light_left, 0, 0, 0),
+                        Margin = new Thickness(margin_left, 0, 0, 0),
                         HorizontalAlignment = HorizontalAlignment.Left,
                         VerticalAlignment = System.Windows.VerticalAlignment.Top,
                         Width = 100,

@@ -105,7 +105,7 @@ namespace CommManager
                     // Buttons are placed by left margin in one grid cell. The first three shown
                     // buttons sit at 20, 140 and 260, giving 20-unit gaps, so three buttons make
                     // the centered grid 360 wide.
-                    int light_left = 20 + 120 * pos_index;
+                    int margin_left = 20 + 120 * pos_index;
                     string button_text = XmlHelper.GetXmlAttrib(node_button, "btn_text");
                     string l_comm_id = XmlHelper.GetXmlAttrib(node_button, "btn_comm_id");
                     string button_style = XmlHelper.GetXmlAttrib(node_button, "btn_style");
@@ -121,7 +121,7 @@ namespace CommManager
 
                         Button button = new Button()
                         {
-                            Margin = new Thickness(light_left, 20, 0, 0),
+                            Margin = new Thickness(margin_left, 20, 0, 0),
                             HorizontalAlignment = HorizontalAlignment.Left,
                             VerticalAlignment = System.Windows.VerticalAlignment.Top,
                             Width = 100,
