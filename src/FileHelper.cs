@@ -57,8 +57,8 @@ namespace CommManager
                                 continue;
                             }
 
-                            string exe = Path.GetExtension(file);
-                            if (!string.IsNullOrEmpty(exe) && _not_copy_files.Contains("*" + exe))
+                            string ext = Path.GetExtension(file);
+                            if (!string.IsNullOrEmpty(ext) && _not_copy_files.Contains("*" + ext))
                             {
                                 continue;
                             }
@@ -80,8 +80,8 @@ namespace CommManager
                                 continue;
                             }
 
-                            string exe = Path.GetExtension(file);
-                            if (!string.IsNullOrEmpty(exe) && _copy_files.Contains("*" + exe))
+                            string ext = Path.GetExtension(file);
+                            if (!string.IsNullOrEmpty(ext) && _copy_files.Contains("*" + ext))
                                 File.Copy(file, pFilePath, true);
                             string name = Path.GetFileName(file);
 
@@ -168,20 +168,20 @@ namespace CommManager
             // removed only if it ends up empty.
             if (Directory.Exists(dir)) //如果存在这个文件夹删除之
             {
-                foreach (string td in Directory.GetFileSystemEntries(dir)) //GetFileSystemEntries():返回指定目录下所有子目录或文件的名字
+                foreach (string entry in Directory.GetFileSystemEntries(dir)) //GetFileSystemEntries():返回指定目录下所有子目录或文件的名字
                 {
                     // Read-only and other attributes are cleared before the keep-list check, so
                     // kept files also end up with Normal attributes. These calls sit outside the
                     // try, so a failure here propagates to the caller.
-                    if (File.Exists(td)) //如果存在这个文件          
+                    if (File.Exists(entry)) //如果存在这个文件          
                     {
                         //方式1
-                        FileInfo fi = new FileInfo(td);
+                        FileInfo fi = new FileInfo(entry);
                         //检查文件属性是否为只读的。设置将文件属性更改为非只读
                         if (fi.IsReadOnly)
                             fi.IsReadOnly = false;
                         //方式2：设置文件的操作系统文件类型，表示文件没有其他属性集。
-                        File.SetAttributes(td, FileAttributes.Normal);
+                        File.SetAttributes(entry, FileAttributes.Normal);
 
                         //删除一个指定的文件(如果文件存在的话)。
                         try
@@ -191,20 +191,20 @@ namespace CommManager
                             // delete.
                             if (!string.IsNullOrEmpty(_not_del_files))
                             {
-                                string exe = Path.GetExtension(td);
-                                if (!string.IsNullOrEmpty(exe) && _not_del_files.Contains("*" + exe))
+                                string ext = Path.GetExtension(entry);
+                                if (!string.IsNullOrEmpty(ext) && _not_del_files.Contains("*" + ext))
                                 {
                                     continue;
                                 }
 
-                                string name = Path.GetFileName(td);
+                                string name = Path.GetFileName(entry);
                                 if (_not_del_files.Contains(name))
                                 {
                                     continue;
                                 }
                             }
 
-                            File.Delete(td);
+                            File.Delete(entry);
                         }
                         catch (Exception ex)
                         {
@@ -217,8 +217,8 @@ namespace CommManager
                         {
                             // A folder named in the keep list is skipped whole, so nothing inside
                             // it is deleted.
-                            string name = Path.GetFileNameWithoutExtension(td);
-                            if (name == "") name = Path.GetFileName(td); // ".git" keeps its whole name
+                            string name = Path.GetFileNameWithoutExtension(entry);
+                            if (name == "") name = Path.GetFileName(entry); // ".git" keeps its whole name
                             if (_not_del_folders.Contains(name))
                             {
                                 continue;
@@ -227,7 +227,7 @@ namespace CommManager
 
                         // Recursion empties the subfolder first and deletes it only if nothing in
                         // it was kept.
-                        DeleteDir(td,_not_del_folders,_not_del_files);
+                        DeleteDir(entry,_not_del_folders,_not_del_files);
                     }
                 }
 

@@ -35,8 +35,8 @@ namespace CommManager
             {
                 int pos_index = 0;
 
-                Grid stackpanel = new Grid();
-                stackpanel.HorizontalAlignment = HorizontalAlignment.Center;
+                Grid row_grid = new Grid();
+                row_grid.HorizontalAlignment = HorizontalAlignment.Center;
 
                 foreach (XElement node_button in node_buttons)
                 {
@@ -67,11 +67,11 @@ namespace CommManager
                     };
                     button.Click += Button_Click;
 
-                    stackpanel.Children.Add(button);
+                    row_grid.Children.Add(button);
 
                     pos_index++;
                 }
-                spList.Children.Add(stackpanel);
+                spList.Children.Add(row_grid);
             }
         }
 

@@ -64,17 +64,17 @@ namespace CommManager
             XElement node_ele = module.xe.Element("prompt_checkbox");
             if (node_ele != null)
             {
-                Grid stackpanel = new Grid();
+                Grid row_grid = new Grid();
                 // Button_Click uses this tag to pick out the checkbox grid among spList's
                 // children.
-                stackpanel.Tag = "checkbox";
+                row_grid.Tag = "checkbox";
 
                 string button_text = XmlHelper.GetXmlAttrib(node_ele, "btn_text");
                 string button_result_code = XmlHelper.GetXmlAttrib(node_ele, "result_code");
                 // The checkbox is created only when both its text and its result code are present.
                 if( !string.IsNullOrEmpty(button_text) && !string.IsNullOrEmpty(button_result_code))
                 {
-                    stackpanel.HorizontalAlignment = HorizontalAlignment.Center;
+                    row_grid.HorizontalAlignment = HorizontalAlignment.Center;
 
                     // When ticked, the checkbox's Tag code replaces the clicked button's code.
                     CheckBox check = new CheckBox()
@@ -89,9 +89,9 @@ namespace CommManager
                         Style = (Style)this.FindResource("chkstyle")
                     };
 
-                    stackpanel.Children.Add(check);
+                    row_grid.Children.Add(check);
                 }
-                spList.Children.Add(stackpanel);
+                spList.Children.Add(row_grid);
             }
 
 
@@ -102,8 +102,8 @@ namespace CommManager
             {
                 int pos_index = 0;
 
-                Grid stackpanel = new Grid();
-                stackpanel.Tag = "button";
+                Grid row_grid = new Grid();
+                row_grid.Tag = "button";
 
                 foreach (XElement node_button in node_buttons)
                 {
@@ -121,7 +121,7 @@ namespace CommManager
                     // advances only for shown buttons, skipped entries leave no gap.
                     if (!string.IsNullOrEmpty(button_text) && !string.IsNullOrEmpty(button_result_code))
                     {
-                        stackpanel.HorizontalAlignment = HorizontalAlignment.Center;
+                        row_grid.HorizontalAlignment = HorizontalAlignment.Center;
                         // The key must resolve from this window's resources, or FindResource
                         // throws.
                         Style button_style_ = (Style)this.FindResource(button_style);
@@ -139,12 +139,12 @@ namespace CommManager
                         };
                         button.Click += Button_Click;
 
-                        stackpanel.Children.Add(button);
+                        row_grid.Children.Add(button);
 
                         pos_index++;
                     }
                 }
-                spList.Children.Add(stackpanel);
+                spList.Children.Add(row_grid);
             }
         }
 
@@ -158,12 +158,12 @@ namespace CommManager
             // Grid, which matches what ShowModuleUI adds.
             foreach (object child in spList.Children)
             {
-                Grid stackpanel = (Grid)child;
-                if (stackpanel.Tag.Equals("checkbox"))
+                Grid row_grid = (Grid)child;
+                if (row_grid.Tag.Equals("checkbox"))
                 {
                     // A prompt_checkbox without btn_text or result_code leaves its grid empty.
-                    if (stackpanel.Children.Count == 0) continue;
-                    CheckBox check = (CheckBox)stackpanel.Children[0];
+                    if (row_grid.Children.Count == 0) continue;
+                    CheckBox check = (CheckBox)row_grid.Children[0];
                     if (check.IsChecked == true)
                     {
                         m_result_code = check.Tag.ToString();

@@ -73,9 +73,9 @@ namespace CommManager
             {
                 // Only the current user's desktop is checked and written. An existing shortcut
                 // with the same name is left unchanged.
-                string shortcutName = GetAllUsersDesktopFolderPath(); //取所有用户的桌面
+                string alluserdesk = GetAllUsersDesktopFolderPath(); //取所有用户的桌面
                 string userdesk = Environment.GetFolderPath(Environment.SpecialFolder.Desktop); //取当前用户的桌面
-                FileInfo allUserDesktop = new FileInfo(shortcutName + "\\" + name + ".lnk");
+                FileInfo allUserDesktop = new FileInfo(alluserdesk + "\\" + name + ".lnk");
                 string userdeskPath = Path.Combine(userdesk, name + ".lnk");
                 FileInfo currentDesktop = new FileInfo(userdeskPath);
                 // WorkingDirectory is the program's own folder. IconLocation points at the program
@@ -115,13 +115,13 @@ namespace CommManager
         {
             try
             {
-                string shortcutName = GetAllUsersDesktopFolderPath(); //取所有用户的桌面
+                string alluserdesk = GetAllUsersDesktopFolderPath(); //取所有用户的桌面
 
                 string userdesk = Environment.GetFolderPath(Environment.SpecialFolder.Desktop); //取当前用户的桌面
 
                 // The all-users copy is tried first. If deleting it throws, for a user without
                 // the rights, that is logged and the current user's copy is still tried.
-                string path = Path.Combine(shortcutName, name + ".lnk");
+                string path = Path.Combine(alluserdesk, name + ".lnk");
 
                 if (File.Exists(path))
                 {

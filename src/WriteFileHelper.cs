@@ -31,14 +31,14 @@ namespace CommManager
                     }
 
                     if (!Directory.Exists(entity.m_FilePath)) Directory.CreateDirectory(entity.m_FilePath); //创建文件夹
-                    string readPath = entity.m_FilePath + "\\" + entity.m_FileName; //文件路径
+                    string logPath = entity.m_FilePath + "\\" + entity.m_FileName; //文件路径
 
-                    if (!File.Exists(readPath)) //文件不存在
+                    if (!File.Exists(logPath)) //文件不存在
                     {
-                        File.AppendAllText(readPath, entity.m_FileHeader + "\r\n", Encoding.GetEncoding("GBK")); //创建文件
+                        File.AppendAllText(logPath, entity.m_FileHeader + "\r\n", Encoding.GetEncoding("GBK")); //创建文件
                     }
 
-                    File.AppendAllText(readPath, entity.m_msg + "\r\n", Encoding.GetEncoding("GBK")); //写入日志
+                    File.AppendAllText(logPath, entity.m_msg + "\r\n", Encoding.GetEncoding("GBK")); //写入日志
                 }
                 catch (IOException ex)
                 {

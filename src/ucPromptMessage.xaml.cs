@@ -38,8 +38,8 @@ namespace CommManager
             {
                 int pos_index = 0;
 
-                Grid stackpanel = new Grid();
-                stackpanel.HorizontalAlignment = HorizontalAlignment.Center;
+                Grid row_grid = new Grid();
+                row_grid.HorizontalAlignment = HorizontalAlignment.Center;
 
                 foreach (XElement node_button in node_buttons)
                 {
@@ -69,11 +69,11 @@ namespace CommManager
                     // button's id rather than the last one.
                     button.Click += (sender, e) => buttonClick(l_comm_id);
 
-                    stackpanel.Children.Add(button);
+                    row_grid.Children.Add(button);
 
                     pos_index++;
                 }
-                spList.Children.Add(stackpanel);
+                spList.Children.Add(row_grid);
             }
 
         }

@@ -59,15 +59,15 @@ namespace CommManager
             // checkbox itself appears only when it has both text and a comm id.
             if(node_ele!=null)
             {
-                Grid stackpanel = new Grid();
-                stackpanel.Tag = "checkbox" ;
+                Grid row_grid = new Grid();
+                row_grid.Tag = "checkbox" ;
 
                 string button_text = XmlHelper.GetXmlAttrib(node_ele, "btn_text");
                 string button_comm_id = XmlHelper.GetXmlAttrib(node_ele, "btn_comm_id");
 
                 if(!string.IsNullOrEmpty(button_text) && !string.IsNullOrEmpty(button_comm_id))
                 {
-                    stackpanel.HorizontalAlignment = HorizontalAlignment.Center;
+                    row_grid.HorizontalAlignment = HorizontalAlignment.Center;
 
                     // The checkbox keeps its comm id in Tag; a button click reports only that
                     // button's own id through the callback.
@@ -83,10 +83,10 @@ namespace CommManager
                         Style = (Style)this.FindResource("chkstyle")
                     };
 
-                    stackpanel.Children.Add(check);
+                    row_grid.Children.Add(check);
                 }
 
-                spList.Children.Add(stackpanel);
+                spList.Children.Add(row_grid);
 
             }
 
@@ -97,8 +97,8 @@ namespace CommManager
             {
                 int pos_index = 0;
 
-                Grid stackpanel = new Grid();
-                stackpanel.Tag = "button";
+                Grid row_grid = new Grid();
+                row_grid.Tag = "button";
 
                 foreach (XElement node_button in node_buttons)
                 {
@@ -114,7 +114,7 @@ namespace CommManager
                     // so the remaining buttons stay evenly spaced.
                     if (!string.IsNullOrEmpty(button_text) && !string.IsNullOrEmpty(l_comm_id))
                     {
-                        stackpanel.HorizontalAlignment = HorizontalAlignment.Center;
+                        row_grid.HorizontalAlignment = HorizontalAlignment.Center;
                         // There is no fallback style here, so btn_style must name a resource that
                         // resolves; otherwise FindResource throws.
                         Style button_style_ = (Style)this.FindResource(button_style);
@@ -134,12 +134,12 @@ namespace CommManager
                         // own button's id.
                         button.Click += (sender, e) => buttonClick(l_comm_id);
 
-                        stackpanel.Children.Add(button);
+                        row_grid.Children.Add(button);
 
                         pos_index++;
                     }
                 }
-                spList.Children.Add(stackpanel);
+                spList.Children.Add(row_grid);
             }
         }
     }
