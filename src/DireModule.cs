@@ -152,7 +152,7 @@ namespace CommManager
                 Process[] myProcesses = Process.GetProcessesByName(name);
                 foreach (Process myProcess in myProcesses)
                 {
-                    str = myProcess.MainModule.FileName.ToString();//返回此进程的完整路径。
+                    str = myProcess.MainModule.FileName;//返回此进程的完整路径。
                     myProcess.Dispose();
                 }
             }

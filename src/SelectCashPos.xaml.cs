@@ -126,7 +126,7 @@ namespace CommManager
             l_open.Filter = "exe文件|*.exe";
             if (l_open.ShowDialog() == true)
             {
-                m_path = l_open.FileName.ToString();
+                m_path = l_open.FileName;
                 if (m_path.ToLower().Contains("windows\\installer"))
                 {
                     MessageBoxResult l_result = System.Windows.MessageBox.Show("非法路径,请重新选择", "提示", MessageBoxButton.YesNo, MessageBoxImage.Information);
